@@ -1,0 +1,8 @@
+namespace dorroVia.renvoVik.game {
+  public class DestroyBulletState : BulletState {
+    public override void Start() {
+      base.Start();
+      _view.Despawn();
+    }
+  }
+}

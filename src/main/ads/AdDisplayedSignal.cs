@@ -1,0 +1,8 @@
+namespace dorroVia.renvoVik.main.ads
+{
+  using strange.extensions.signal.impl;
+
+  public class AdDisplayedSignal : Signal
+  {
+  }
+}
