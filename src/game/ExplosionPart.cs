@@ -29,6 +29,11 @@ namespace dorroVia.renvoVik.game
       gameObject.SetActive(true);
     }
 
+    private void OnSpawned()
+    {
+      _lifeLeft = Random.Range(lifetime.x, lifetime.y);
+    }
+
     private void Update()
     {
       if (_lifeLeft > 0)

@@ -30,6 +30,9 @@ namespace dorroVia.renvoVik.game
             injectionBinder.Bind<GameManagerView>().ToValue(Utils.FindChildRecursively<GameManagerView>((this.contextView as GameObject).transform));
             injectionBinder.Bind<ScoreManagerView>().ToValue(Utils.FindChildRecursively<ScoreManagerView>((this.contextView as GameObject).transform));
             injectionBinder.Bind<LevelManagerView>().ToValue(Utils.FindChildRecursively<LevelManagerView>((this.contextView as GameObject).transform));
+            injectionBinder.Bind<SquadronManagerView>().ToValue(Utils.FindChildRecursively<SquadronManagerView>((this.contextView as GameObject).transform));
+            injectionBinder.Bind<PowerupManagerView>().ToValue(Utils.FindChildRecursively<PowerupManagerView>((this.contextView as GameObject).transform));
+            injectionBinder.Bind<SpaceObjectManagerView>().ToValue(Utils.FindChildRecursively<SpaceObjectManagerView>((this.contextView as GameObject).transform));
 
             injectionBinder.Bind<StartSignal>().ToSingleton();
             injectionBinder.Bind<PauseGameSignal>().ToSingleton();
@@ -53,6 +56,12 @@ namespace dorroVia.renvoVik.game
 
             injectionBinder.Bind<dorroVia.renvoVik.hud.WeaponSelectSignal>().ToSingleton();
             injectionBinder.Bind<dorroVia.renvoVik.hud.ShowWeaponPanelSignal>().ToSingleton();
+        }
+
+        public override void Launch()
+        {
+            base.Launch();
+            injectionBinder.GetInstance<StartSignal>().Dispatch();
         }
 
         override public void OnRemove()

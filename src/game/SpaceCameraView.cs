@@ -33,7 +33,7 @@ namespace dorroVia.renvoVik.game {
     }
 
     void onShipMoved(SpaceObjectModel model, Vector2 dir) {
-      if (model.SpaceObjectType == SpaceObjectType.Player) {
+      if (model.SpaceObjectType == SpaceObjectTypeEnum.Player) {
         _initialRotation *= Quaternion.Euler(new Vector3(dir.y * rotationSpeed.y, 0, -dir.x * rotationSpeed.x));
       }
     }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using strange.extensions.mediation.impl;
 using strange.extensions.injector.api;
+using dorroVia.renvoVik.main;
 
 namespace dorroVia.renvoVik.game
 {

@@ -54,6 +54,12 @@ namespace dorroVia.renvoVik.main
       this.injectionBinder.Bind<LogSignal>()
         .ToSingleton()
         .CrossContext();
+      this.injectionBinder.Bind<ShowMenuSignal>()
+        .ToSingleton()
+        .CrossContext();
+      this.injectionBinder.Bind<ResumeGameSignal>()
+        .ToSingleton()
+        .CrossContext();
 
       this.injectionBinder.Bind<IAnalytics>()
           .ToValue(Utils.FindChildRecursively<analytics.ANPGoogleAnalytics>((contextView as GameObject).transform))

@@ -1,0 +1,8 @@
+namespace dorroVia.renvoVik.game
+{
+  public class ScoreModel
+  {
+    public long Score { get; set; }
+    public long LevelScore { get; set; }
+  }
+}

@@ -1,0 +1,7 @@
+namespace dorroVia.renvoVik.main
+{
+  public enum AdResultEnum
+  {
+    None
+  }
+}
