@@ -22,12 +22,14 @@ namespace dorroVia.Common {
     public void Reset() {
       _elapsed = 0;
       Begin();
-      Apply(0);
+      if (IsPlaying) {
+        Apply(0);
+      }
     }
 
     public void ResetAndPlay() {
-      Reset();
       IsPlaying = true;
+      Reset();
     }
 
     void Update() {
