@@ -95,7 +95,8 @@ namespace RenvoVik.Host
       var view = go.Add<ProjectileBulletView>();
       go.Circle(0.15f);
       var m = (ProjectileBulletModel)view.Model;
-      m.warmupTime = 0.05f; m.cooloffTime = 0.05f; m.damage = damage; m.destroyTime = 4;
+      // A bullet with a sub-weapon goes straight to firing: its sub-weapon's guns get their state when it fires.
+      m.warmupTime = subWeapon == null ? 0.05f : 0; m.cooloffTime = 0.05f; m.damage = damage; m.destroyTime = 4;
       m.velocitySettingsWarmup.speed = speed / 2; m.velocitySettingsWarmup.speedClamp = new Vector2(0, speed);
       m.velocitySettingsFire.speed = speed; m.velocitySettingsFire.acceleration = speed; m.velocitySettingsFire.speedClamp = new Vector2(0, speed);
       m.explosion = hitExplosion.transform;

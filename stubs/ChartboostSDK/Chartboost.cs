@@ -24,9 +24,13 @@ public static class Chartboost {
   public static event Action<CBLocation, int> didCompleteRewardedVideo;
   public static event Action<CBLocation> didDisplayRewardedVideo;
 
-  // No ad can be fetched here, so every request fails to load.
-  public static void showRewardedVideo(CBLocation location) =>
-    didFailToLoadRewardedVideo?.Invoke(location, CBImpressionError.NoAdFound);
+  // No ad network is reached here: a request fails to load, unless a test's own call says an ad has loaded;
+  // then the ad's display/complete/close come only from that test's Raise calls.
+  public static bool rewardedVideoLoaded;
+
+  public static void showRewardedVideo(CBLocation location) {
+    if (!rewardedVideoLoaded) didFailToLoadRewardedVideo?.Invoke(location, CBImpressionError.NoAdFound);
+  }
 
   public static void RaiseDidDisplayRewardedVideo(CBLocation location) => didDisplayRewardedVideo?.Invoke(location);
 
