@@ -7,11 +7,17 @@ public class AndroidGoogleAnalytics {
   public static AndroidGoogleAnalytics Instance { get; } = new AndroidGoogleAnalytics();
   public readonly List<string> sent = new List<string>();
 
-  public void StartTracking() => sent.Add("StartTracking");
+  public void StartTracking() => Send("StartTracking");
 
-  public void SendEvent(string category, string action, string label) => sent.Add("Event " + category + "/" + action + "/" + label);
+  public void SendEvent(string category, string action, string label) => Send("Event " + category + "/" + action + "/" + label);
 
-  public void SendView(string screen) => sent.Add("View " + screen);
+  public void SendView(string screen) => Send("View " + screen);
+
+  // What would go to Google Analytics is kept and written to the log.
+  void Send(string hit) {
+    sent.Add(hit);
+    Debug.Log("Analytics: " + hit);
+  }
 }
 
 public class GooglePlayConnection {
