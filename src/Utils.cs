@@ -5,13 +5,7 @@ namespace dorroVia.renvoVik {
   public static class Utils {
     // The T on t itself, else on its nearest parent that has one.
     public static T FindFirstParent<T>(this Transform t) where T : Component {
-      for (; t != null; t = t.parent) {
-        T found = t.GetComponent<T>();
-        if (found != null) {
-          return found;
-        }
-      }
-      return null;
+      return t.GetComponentInParent<T>();
     }
 
     public static List<T> FindAllChildrenRecursively<T>(Transform t) where T : Component {

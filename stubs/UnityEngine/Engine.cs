@@ -12,7 +12,6 @@ namespace UnityEngine {
     public static float timeScale = 1;
     public static float time => (float)Engine.scaled;
     public static float realtimeSinceStartup => (float)Engine.unscaled;
-    public static int frameCount => Engine.FrameCount;
   }
 
   public sealed class Coroutine {
@@ -34,7 +33,6 @@ namespace UnityEngine {
   public static class Application {
     // Filled by the host: scene name -> code that builds the scene.
     public static readonly Dictionary<string, Action> sceneBuilders = new Dictionary<string, Action>();
-    public static string loadedLevelName { get; internal set; } = "";
     public static void LoadLevel(string name) => Engine.Load(name, false);
     public static void LoadLevelAdditive(string name) => Engine.Load(name, true);
   }
@@ -142,10 +140,7 @@ namespace UnityEngine {
     }
 
     static void DoLoad(string name, bool additive) {
-      if (!additive) {
-        foreach (var r in roots.ToArray()) Kill(r);
-        Application.loadedLevelName = name;
-      }
+      if (!additive) foreach (var r in roots.ToArray()) Kill(r);
       building++;
       try {
         Application.sceneBuilders[name]();
@@ -266,7 +261,7 @@ namespace UnityEngine {
 
     internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine) {
       if (!owner.go.Live || owner.dead) {
-        Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!" + System.Environment.StackTrace);
+        Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
         return null;
       }
       var co = new Coroutine { owner = owner, routine = routine };

@@ -15,7 +15,6 @@ namespace UnityEngine {
     public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
     public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
     public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
-    public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
     public static float Angle(Vector2 a, Vector2 b) {
       float d = (float)Math.Sqrt(a.sqrMagnitude * b.sqrMagnitude);
       return d < 1e-15f ? 0 : (float)Math.Acos(Mathf.Clamp(Dot(a, b) / d, -1, 1)) * Mathf.Rad2Deg;
@@ -109,7 +108,6 @@ namespace UnityEngine {
     public Color(float r, float g, float b) : this(r, g, b, 1) { }
     public static Color white => new Color(1, 1, 1);
     public static Color clear => new Color(0, 0, 0, 0);
-    public static Color red => new Color(1, 0, 0);
     public static Color green => new Color(0, 1, 0);
     public static Color yellow => new Color(1, 0.92f, 0.016f);
     public static Color Lerp(Color x, Color y, float t) {
@@ -122,8 +120,6 @@ namespace UnityEngine {
   public static class Mathf {
     public const float PI = (float)Math.PI, Infinity = float.PositiveInfinity;
     public const float Deg2Rad = PI / 180, Rad2Deg = 180 / PI;
-    public static float Sin(float f) => (float)Math.Sin(f);
-    public static float Cos(float f) => (float)Math.Cos(f);
     public static float Sqrt(float f) => (float)Math.Sqrt(f);
     public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
     public static float Abs(float f) => Math.Abs(f);
@@ -153,14 +149,6 @@ namespace UnityEngine {
         }
       }
     }
-    public static Vector2 insideUnitCircle {
-      get {
-        while (true) {
-          var v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-          if (v.sqrMagnitude <= 1) return v;
-        }
-      }
-    }
   }
 
   public struct LayerMask {
@@ -175,7 +163,6 @@ namespace UnityEngine {
     }
     public int value;
     public static int NameToLayer(string name) => Array.IndexOf(layerNames, name);
-    public static string LayerToName(int layer) => layerNames[layer];
     public static implicit operator int(LayerMask m) => m.value;
     public static implicit operator LayerMask(int v) => new LayerMask { value = v };
   }

@@ -53,7 +53,6 @@ namespace UnityEngine {
     public Color startColor = Color.white, endColor = Color.white;
     public float startWidth = 1, endWidth = 1;
     public void SetPosition(int index, Vector3 position) => positions[index] = position;
-    public Vector3 GetPosition(int index) => positions[index];
     public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
     public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
   }
@@ -108,12 +107,7 @@ namespace UnityEngine {
     public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
     public static float GetFloat(string key, float defaultValue = 0) => Get(key, defaultValue);
     public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
-    public static bool HasKey(string key) => Data.ContainsKey(key);
-    public static void DeleteAll() {
-      Data.Clear();
-      Save();
-    }
-    public static void Save() => File.WriteAllLines(_path, Data.Select(p => Uri.EscapeDataString(p.Key) + "\t"
+    static void Save() => File.WriteAllLines(_path, Data.Select(p => Uri.EscapeDataString(p.Key) + "\t"
       + (p.Value is int ? "i" : p.Value is float ? "f" : "s") + "\t"
       + Uri.EscapeDataString(Convert.ToString(p.Value, CultureInfo.InvariantCulture))));
   }

@@ -40,14 +40,12 @@ namespace UnityEngine {
     public GameObject gameObject => go;
     public Transform transform => go.transform;
     public override string name { get => go.name; set => go.name = value; }
-    public string tag { get => go.tag; set => go.tag = value; }
     public T GetComponent<T>() => go.GetComponent<T>();
     public Component GetComponent(Type type) => go.GetComponent(type);
     public T[] GetComponents<T>() => go.GetComponents<T>();
     public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
     public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-    public void SendMessage(string methodName) => go.SendMessage(methodName);
     public void BroadcastMessage(string methodName) => go.BroadcastMessage(methodName);
   }
 
@@ -56,7 +54,6 @@ namespace UnityEngine {
   public class MonoBehaviour : Behaviour {
     public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
     public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutine(this, routine);
-    public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
   }
 
   public sealed class GameObject : Object {
@@ -165,14 +162,6 @@ namespace UnityEngine {
     public Transform parent { get => p; set => SetParent(value, true); }
     public int childCount => kids.Count;
     public Transform GetChild(int index) => kids[index];
-    public Transform Find(string childName) {
-      Transform t = this;
-      foreach (var part in childName.Split('/')) {
-        t = t.kids.Find(k => k.name == part);
-        if (t == null) break;
-      }
-      return t;
-    }
 
     public void SetParent(Transform parent, bool worldPositionStays = true) {
       if (parent == p) return;
@@ -204,7 +193,7 @@ namespace UnityEngine {
       set => lr = p == null ? value : Quaternion.Inverse(p.rotation) * value;
     }
     public Vector3 lossyScale => p == null ? ls : Vector3.Scale(p.lossyScale, ls);
-    public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+    public Vector3 eulerAngles => rotation.eulerAngles;
     public Vector3 up => rotation * Vector3.up;
     public Vector3 right => rotation * Vector3.right;
 
