@@ -22,37 +22,21 @@ namespace dorroVia.renvoVik.game {
   [Serializable]
   public class WeaponPowerupModel : PowerupModel {
     public string weaponName;
-
-    public WeaponPowerupModel() {
-      powerupType = PowerupType.Weapon;
-    }
   }
 
   [Serializable]
   public class RepairPowerupModel : PowerupModel {
     public Vector2 repairAmountRange = new Vector2(10, 20);
     public float repairAmount;
-
-    public RepairPowerupModel() {
-      powerupType = PowerupType.Repair;
-    }
   }
 
   [Serializable]
   public class ShieldUpgradePowerupModel : PowerupModel {
     public float shieldUpgradeAmount;
-
-    public ShieldUpgradePowerupModel() {
-      powerupType = PowerupType.ShieldUpgrade;
-    }
   }
 
   [Serializable]
   public class HullUpgradePowerupModel : PowerupModel {
     public float hullUpgradeAmount;
-
-    public HullUpgradePowerupModel() {
-      powerupType = PowerupType.HullUpgrade;
-    }
   }
 }

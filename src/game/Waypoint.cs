@@ -5,17 +5,22 @@ namespace dorroVia.renvoVik.game
 {
   public class Waypoint : MonoBehaviour
   {
-    // The models of the ship states on the direct children, in child order (read live so clones keep their own)
+    private List<ShipStateModel> _states;
+
+    // The models of the ship states on the direct children, in child order (each clone collects its own)
     public List<ShipStateModel> states
     {
       get
       {
-        var result = new List<ShipStateModel>();
-        for (int i = 0; i < transform.childCount; i++)
+        if (_states == null)
         {
-          foreach (var view in transform.GetChild(i).GetComponents<ShipStateModelView>()) result.Add(view.Model);
+          _states = new List<ShipStateModel>();
+          for (int i = 0; i < transform.childCount; i++)
+          {
+            foreach (var view in transform.GetChild(i).GetComponents<ShipStateModelView>()) _states.Add(view.Model);
+          }
         }
-        return result;
+        return _states;
       }
     }
   }
