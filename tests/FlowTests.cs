@@ -114,8 +114,7 @@ namespace RenvoVik.Tests
     [Fact]
     public void DefeatWithAContinueReplaysTheLevelWithoutOneGoesBackToLevelOne()
     {
-      Load("main");
-      Run(0.5f);
+      StartApp();
       var player = FromMain<PlayerModel>();
       player.currentLevel = "Level 2";
       Do("press Menu Play", "wait 0.5", "press Hud SkipLose", "wait 2.1");

@@ -44,11 +44,17 @@ namespace RenvoVik.Tests
       return string.Concat(lines.Select(Program.Execute));
     }
 
-    // From the menu into a running game with the player spawned.
-    protected static void StartGame()
+    // The application started, its start menu shown.
+    protected static void StartApp()
     {
       Load("main");
       Run(0.5f);
+    }
+
+    // From the menu into a running game with the player spawned.
+    protected static void StartGame()
+    {
+      StartApp();
       Do("press Menu Play");
       Run(0.5f);
     }

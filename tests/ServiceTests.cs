@@ -12,12 +12,6 @@ namespace RenvoVik.Tests
 {
   public class ServiceTests : GameTest
   {
-    static void StartApp()
-    {
-      Load("main");
-      Run(0.5f);
-    }
-
     // Quits and starts the application again on the same PlayerPrefs file.
     static void Restart()
     {

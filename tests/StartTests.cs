@@ -34,8 +34,7 @@ namespace RenvoVik.Tests
     [Fact]
     public void ApplicationStartsSessionConnectsAndShowsTheStartMenu()
     {
-      Load("main");
-      Run(0.5f);
+      StartApp();
       Assert.Contains("StartTracking", AndroidGoogleAnalytics.Instance.sent);
       Assert.True(Find<ApplicationManagerView>().background.activeSelf);
       Assert.Equal(1, Time.timeScale);
