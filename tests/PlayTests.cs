@@ -172,6 +172,8 @@ namespace RenvoVik.Tests
       Assert.Contains(facing, a => a < 2);
       Assert.Equal(180, driftAngle, 1);
       Assert.True(scout.transform.position.y < 0);
+      RunUntil(() => scout.gameObject.activeSelf, 5, () => All<EnemyShipView>().ForEach(s => { if (s != scout) s.Despawn(); }));
+      Assert.True(Vector2.Distance(new Vector2(2.5f, 9), scout.transform.position) < 0.2f); // the Raiders' spawner has it anew
     }
 
     [Fact]

@@ -197,6 +197,7 @@ namespace UnityEngine {
 
     static void Disable(Component c) {
       c.on = false;
+      if (c is Rigidbody2D rb) rb.target = null; // a pending MovePosition does not survive a disabled body
       foreach (var co in routines) if (co.owner == c) co.done = true;
       Call(c, "OnDisable");
     }
