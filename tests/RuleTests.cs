@@ -100,6 +100,22 @@ namespace RenvoVik.Tests
     }
 
     [Fact]
+    public void AHazardTakenBackEarlyLivesItsWholeDurationWhenItsPoolHandsItOutAgain()
+    {
+      StartGame();
+      ClearSpace();
+      var mine = Spawn<MineView>("Mine", -4, 9, 0);
+      mine.GetComponent<TimedDestroyView>().duration = 3;
+      Run(2);
+      mine.Despawn();
+      Assert.Same(mine, Spawn<MineView>("Mine", -4, 9, 0));
+      Run(2.5f);
+      Assert.True(mine.gameObject.activeSelf);
+      Run(0.6f);
+      Assert.False(mine.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void AWarmupStoppedAndRestartedFiresOnlyAFullWarmupAfterTheRestart()
     {
       StartGame();

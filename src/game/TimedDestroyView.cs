@@ -21,6 +21,10 @@ namespace dorroVia.renvoVik.game {
       }
     }
 
+    void OnSpawned() {
+      Reset();
+    }
+
     public void Reset() {
       _ctr = 0;
     }
