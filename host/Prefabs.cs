@@ -150,7 +150,7 @@ namespace RenvoVik.Host
         m.bullet = bullet; m.warmupTime = warmup; m.fireTime = fire; m.cooloffTime = cooloff; m.magazineMax = magazine; m.reloadTime = reload;
         m.gunRotation.rotationType = rotation; m.gunRotation.curve = Linear(); m.gunRotation.degrees = 30; m.gunRotation.timespan = 0.5f;
         m.gunRotation.fireRotation.rotating = m.gunRotation.warmupRotation.rotating = rotation != RotationType.None;
-        m.gunRotation.readyRotation.resetOnStart = true;
+        m.gunRotation.readyRotation.resetOnStart = rotation == RotationType.Once || rotation == RotationType.Random;
         w.muzzleExplosion = muzzle.GetComponent<MuzzleView>();
         w.fireSound = Sound(go, "FireSound");
       });

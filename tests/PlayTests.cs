@@ -78,7 +78,7 @@ namespace RenvoVik.Tests
       }
       Assert.StartsWith("Ready " + string.Concat(Enumerable.Repeat("Warmup Fire Cooloff ", 20)) + "Reload Warmup", string.Join(" ", trace));
       Assert.All(angles, a => Assert.InRange(a, 5 - 15.01f, 5 + 15.01f));
-      Assert.True(angles.Count > 3);
+      Assert.True(angles.Min() < 0 && angles.Max() > 10); // it sweeps to both sides of its start angle
       var sound = gun.fireSound.GetComponent<AudioSource>();
       Assert.True(sound.isPlaying);
       Assert.Equal(0.4f, sound.volume);
