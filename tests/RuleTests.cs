@@ -155,7 +155,7 @@ namespace RenvoVik.Tests
     }
 
     [Fact]
-    public void RocketsTrackOnlyATargetInsideTheirAngleAndFireShrapnel()
+    public void RocketsTrackOnlyATargetInsideTheirAngleAndFireShrapnelUntilTheyCoolOff()
     {
       StartGame();
       Run(0.1f);
@@ -163,15 +163,20 @@ namespace RenvoVik.Tests
       var p = Player.transform.position;
       var inside = Spawn<EnemyShipView>("Fighter", p.x + 2, p.y + 5); // about 25 degrees off the rockets' course
       Spawn<EnemyShipView>("Fighter", p.x - 4, p.y + 1.5f); // about 75 degrees off
+      var rockets = Player.shipModel.Weapons.Find(w => w.name == "Rockets");
+      rockets.gameObject.SetActive(true); // not collected yet: it wakes with no tier
+      Assert.Null(rockets.Tier);
       Player.UpgradeWeapon("Rockets");
       Run(0.7f);
       var rocket = All<ProjectileBulletView>().First(b => b.name.StartsWith("Rocket"));
       Assert.Same(inside.Model, rocket.Target);
       Assert.Contains(All<ProjectileBulletView>(), b => b.name.StartsWith("Shrapnel"));
+      rocket.SetState(rocket.CooloffState);
+      Assert.False(rocket.subWeapons[0].isFiring);
     }
 
     [Fact]
-    public void TheLaserTicksDamageOnTheFirstEnemyInLineAndFadesInAndOut()
+    public void TheLaserTicksDamageOnTheFirstEnemyInLineWithinItsLengthAndFadesInAndOut()
     {
       StartAndWatchDamage();
       Player.StopFire();
@@ -191,6 +196,11 @@ namespace RenvoVik.Tests
       Assert.Equal(new[] { 1f, 1, 1 }, DamageTo(near));
       Assert.Empty(DamageTo(far));
       Assert.All(times.Zip(times.Skip(1), (a, b) => b - a), dt => Assert.True(dt > 0.1f));
+      ClearSpace();
+      var beyond = Spawn<EnemyShipView>("Cruiser", 0, Player.transform.position.y + 13.5f); // past the beam's 12 units
+      damage.Clear(); // it may be `near` again, from the pool
+      Run(2.5f);
+      Assert.Empty(DamageTo(beyond));
     }
 
     [Fact]

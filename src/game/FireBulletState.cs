@@ -12,7 +12,7 @@ namespace dorroVia.renvoVik.game {
 
     public override void End() {
       foreach (var subWeapon in _view.subWeapons) {
-        subWeapon.StartFire();
+        subWeapon.StopFire();
       }
 
       base.End();

@@ -28,7 +28,7 @@ namespace dorroVia.renvoVik.game {
       int playerLayer = LayerMask.NameToLayer("Player");
       LayerMask layerMask = ((1 << enemyLayer) | (1 << playerLayer)) ^ (1 << _view.Layer);
 
-      RaycastHit2D hitInfo = Physics2D.Raycast(view.PositionFrom, direction, 20, layerMask);
+      RaycastHit2D hitInfo = Physics2D.Raycast(view.PositionFrom, direction, model.distance, layerMask);
       if (hitInfo) {
         SpaceObjectView parent = Utils.FindFirstParent<SpaceObjectView>(hitInfo.transform);
         if (parent != null) {

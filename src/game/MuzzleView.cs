@@ -32,7 +32,7 @@ namespace dorroVia.renvoVik.game
 
         public void Fire(MuzzleState muzzleState, float duration)
         {
-            if (_state == muzzleState)
+            if (_state == muzzleState && muzzleState != MuzzleState.None)
             {
                 return;
             }

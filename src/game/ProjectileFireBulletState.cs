@@ -23,6 +23,7 @@ namespace dorroVia.renvoVik.game {
 
     public override void End() {
       view.collisionSignal.RemoveListener(onCollision);
+      base.End();
     }
 
     public override void Update() {

@@ -266,9 +266,9 @@ namespace dorroVia.renvoVik.game
         this.transform.Rotate(0f, 0f, rotationStep * (angle > 0 ? 1 : -1));
 
       if (angle < -1f)
-        shipModel.tiltSettings.TiltDirection = Direction.Left;
-      else if (angle > 1f)
         shipModel.tiltSettings.TiltDirection = Direction.Right;
+      else if (angle > 1f)
+        shipModel.tiltSettings.TiltDirection = Direction.Left;
       else
         shipModel.tiltSettings.TiltDirection = Direction.None;
     }

@@ -52,7 +52,7 @@ namespace dorroVia.renvoVik.game {
       if (_strength > 0) {
         var vec = new Vector3(_strength, _strength, _strength);
         rotationShakeRange = vec * shakeRotationFactor;
-        _strength -= Time.fixedDeltaTime;
+        _strength -= Time.deltaTime;
         lRotation = Quaternion.Euler(Vector3.Scale(SmoothRandom.GetVector3(rotationShakeSpeed), rotationShakeRange));
       }
 

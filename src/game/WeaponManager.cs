@@ -64,7 +64,10 @@ namespace dorroVia.renvoVik.game
 
             TierId = _tierId;
 
-            Tier.gameObject.SetActive(true);
+            if (Tier != null)
+            {
+                Tier.gameObject.SetActive(true);
+            }
         }
 
         private void OnDisable()
