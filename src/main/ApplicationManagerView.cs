@@ -78,6 +78,7 @@ namespace dorroVia.renvoVik.main
       exitGameSignal.RemoveListener(ExitGame);
       replayGameSignal.RemoveListener(Restart);
       nextLevelSignal.RemoveListener(Restart);
+      this.social.ConnectedSignal.RemoveListener(OnConnected);
       base.OnDestroy();
     }
 
