@@ -58,7 +58,7 @@ namespace dorroVia.renvoVik.hud
     {
       var p1 = PlayerModel.hullSettings.HitpointsLeft / PlayerModel.hullSettings.HitpointsMax;
       _rectHealth.anchorMax = new Vector2(p1, 1);
-      var p2 = PlayerModel.hullSettings.ShieldsLeft / PlayerModel.hullSettings.ShieldsMax;
+      var p2 = PlayerModel.hullSettings.ShieldsMax > 0 ? PlayerModel.hullSettings.ShieldsLeft / PlayerModel.hullSettings.ShieldsMax : 0;
       _rectShields.anchorMax = new Vector2(p2, 1);
     }
   }
