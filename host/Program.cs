@@ -22,7 +22,14 @@ namespace RenvoVik.Host
       {
         if (line.Trim().Length == 0) continue;
         Console.WriteLine("> " + line);
-        Console.Write(Execute(line));
+        try
+        {
+          Console.Write(Execute(line));
+        }
+        catch (IndexOutOfRangeException)
+        {
+          Console.WriteLine("missing arguments: " + line);
+        }
       }
     }
 
