@@ -18,7 +18,7 @@ namespace dorroVia.renvoVik.game
 
       float rangeTotal = _model.repairAmountRange.y - _model.repairAmountRange.x;
       float amountTotal = _model.repairAmount - _model.repairAmountRange.x;
-      float repairAmountNormalised = rangeTotal > 0 ? amountTotal / rangeTotal : 1f;
+      float repairAmountNormalised = rangeTotal != 0 ? amountTotal / rangeTotal : 1f;
 
       transform.localScale = Vector3.one * Mathf.Lerp(scaleRange.x, scaleRange.y, repairAmountNormalised);
     }
