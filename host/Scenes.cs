@@ -12,7 +12,7 @@ using PathologicalGames;
 using UnityEngine;
 using UnityEngine.UI;
 using static RenvoVik.Host.Make;
-using Elimination = dorroVia.renvoVik.game.SquadronView.TransitionCondition;
+using TransitionCondition = dorroVia.renvoVik.game.SquadronView.TransitionCondition;
 using WaitFor = dorroVia.renvoVik.game.PauseShipStateModel.WaitForType;
 
 namespace RenvoVik.Host
@@ -119,7 +119,7 @@ namespace RenvoVik.Host
       {
         var level = Go("Level 1", manager, active: false);
         PlayerSpawner(level);
-        var escort = Squadron("Escort", Elimination.Elimination, 0, path =>
+        var escort = Squadron("Escort", TransitionCondition.Elimination, 0, path =>
         {
           var spawner = Spawner(path, p.cruiser, 0, 9, 1, 0, 0);
           var stop = Waypoint(path, 0, 5);
@@ -128,7 +128,7 @@ namespace RenvoVik.Host
           Pause(stop, WaitFor.Time, 3);
           Drift(stop, 5);
         });
-        var scouts = Squadron("Scouts", Elimination.Elimination, 0, path =>
+        var scouts = Squadron("Scouts", TransitionCondition.Elimination, 0, path =>
         {
           var spawner = Spawner(path, p.fighter, -2.5f, 9, 3, 0.5f, 0.8f);
           var turn = Waypoint(path, -2.5f, 4);
@@ -142,7 +142,7 @@ namespace RenvoVik.Host
           Pause(turn, WaitFor.RotationFinished, 0.2f);
           Drift(turn, 3);
         });
-        var raiders = Squadron("Raiders", Elimination.Timer, 12, path =>
+        var raiders = Squadron("Raiders", TransitionCondition.Timer, 12, path =>
         {
           var spawner = Spawner(path, p.fighter, 2.5f, 9, 2, 0.5f, 1);
           var turn = Waypoint(path, 2.5f, 3);
@@ -157,7 +157,7 @@ namespace RenvoVik.Host
           Move(turn, exit, 1, 0);
           State<DespawnShipStateModelView>(exit, null);
         });
-        var gate = Squadron("Gate", Elimination.Elimination, 0, path => Spawner(path, p.portal, 0, 6, 1, 0, 0), path =>
+        var gate = Squadron("Gate", TransitionCondition.Elimination, 0, path => Spawner(path, p.portal, 0, 6, 1, 0, 0), path =>
         {
           var spawner = Spawner(path, p.fighter, 0, 9, 3, 2, 2);
           var stop = Waypoint(path, -2, 2);
@@ -179,7 +179,7 @@ namespace RenvoVik.Host
       {
         var level = Go("Level 2", manager, active: false);
         PlayerSpawner(level);
-        var bombers = Squadron("Bombers", Elimination.Elimination, 0, path =>
+        var bombers = Squadron("Bombers", TransitionCondition.Elimination, 0, path =>
         {
           var spawner = Spawner(path, p.bomber, -2, 9, 2, 1, 2);
           var stop = Waypoint(path, -2, 0);
@@ -187,7 +187,7 @@ namespace RenvoVik.Host
           Move(spawner, stop, 1, -9);
           Drift(stop, 4);
         });
-        var runners = Squadron("Runners", Elimination.Timer, 20, path =>
+        var runners = Squadron("Runners", TransitionCondition.Timer, 20, path =>
         {
           var spawner = Spawner(path, p.runner, 0, 9, 1, 3, 0);
           var goal = Waypoint(path, 0, -7);
@@ -222,7 +222,7 @@ namespace RenvoVik.Host
         Go(name, level).Add<Wave>(w => w.squadrons.AddRange(squadrons.Select(s => new Wave.SquadronTemplate { squadronPrefab = s })));
       }
 
-      static GameObject Squadron(string name, Elimination end, float timer, params System.Action<GameObject>[] paths)
+      static GameObject Squadron(string name, TransitionCondition end, float timer, params System.Action<GameObject>[] paths)
       {
         var go = Go(name);
         go.Add<SquadronView>(s => { s.transitionCondition = end; s.timer = timer; });
