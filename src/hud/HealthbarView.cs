@@ -56,10 +56,10 @@ namespace dorroVia.renvoVik.hud
 
     void Update()
     {
-      var p1 = PlayerModel.hullSettings.HitpointsLeft / PlayerModel.hullSettings.HitpointsMax;
-      _rectHealth.anchorMax = new Vector2(p1, 1);
-      var p2 = PlayerModel.hullSettings.ShieldsMax > 0 ? PlayerModel.hullSettings.ShieldsLeft / PlayerModel.hullSettings.ShieldsMax : 0;
-      _rectShields.anchorMax = new Vector2(p2, 1);
+      var health = PlayerModel.hullSettings.HitpointsLeft / PlayerModel.hullSettings.HitpointsMax;
+      _rectHealth.anchorMax = new Vector2(health, 1);
+      var shields = PlayerModel.hullSettings.ShieldsMax > 0 ? PlayerModel.hullSettings.ShieldsLeft / PlayerModel.hullSettings.ShieldsMax : 0;
+      _rectShields.anchorMax = new Vector2(shields, 1);
     }
   }
 }
