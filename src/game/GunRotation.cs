@@ -113,8 +113,7 @@ namespace dorroVia.renvoVik.game
                     break;
             }
 
-            float p = time / timespan;
-            return p;
+            return time / timespan;
         }
     }
 }

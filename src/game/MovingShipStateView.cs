@@ -47,8 +47,7 @@ namespace dorroVia.renvoVik.game
       if (HasReachedWaypoint()) {
         _ship.SetState (_model.toWaypoint.states.FirstOrDefault ());
 			} else {
-				var dt = Time.fixedDeltaTime;
-        Move(dt);
+        Move(Time.fixedDeltaTime);
 			}
     }
 

@@ -47,8 +47,7 @@ namespace dorroVia.renvoVik.game {
       var dir = _view.transform.up;
       var relative = enemy.Position - Utils.ToVector2(_view.transform.position);
       Vector2 targetDir = relative.normalized;
-      var angle = Vector2.Angle(dir, targetDir);
-      return angle;
+      return Vector2.Angle(dir, targetDir);
     }
   }
 }

@@ -32,7 +32,7 @@ namespace dorroVia.renvoVik.game {
           var chance = Random.value;
           if (chance < objSpawn.chance) {
             var px = Random.Range(0f, width) - width / 2;
-            var so = PoolManager.Pools[objSpawn.so.Model.SpaceObjectType.ToString()].Spawn(objSpawn.so.name, transform.position + new Vector3(px, 0, 0), Quaternion.Euler(0, 0, angle)).GetComponent<SpaceObjectView>();
+            PoolManager.Pools[objSpawn.so.Model.SpaceObjectType.ToString()].Spawn(objSpawn.so.name, transform.position + new Vector3(px, 0, 0), Quaternion.Euler(0, 0, angle));
           }
         }
       }

@@ -254,8 +254,7 @@ namespace dorroVia.renvoVik.game
                     break;
             }
 
-            float p = Mathf.Clamp(time / model.gunRotation.timespan, 0f, 1f);
-            return p; 
+            return Mathf.Clamp(time / model.gunRotation.timespan, 0f, 1f);
         }
 
         protected override void Update()

@@ -24,8 +24,7 @@ namespace dorroVia.renvoVik.hud
       _weapons = Utils.FindAllChildrenRecursively<WeaponView>(transform);
       foreach (var weapon in ((ShipModel)PlayerModel).Weapons)
       {
-        WeaponManager w = weapon;
-        var weaponView = _weapons.Find(x => x.name == w.name);
+        var weaponView = _weapons.Find(x => x.name == weapon.name);
         if (weapon.TierId < 0)
         {
           weaponView.gameObject.SetActive(false);
