@@ -62,7 +62,7 @@ namespace dorroVia.renvoVik.game {
     }
 
     public override void Shoot(Transform source, int layer, float time, bool shooting) {
-      Lifetime = (Model as ProjectileBulletModel).destroyTime;
+      Lifetime = _model.destroyTime;
       base.Shoot(source, layer, time, shooting);
     }
 
