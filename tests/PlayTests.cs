@@ -8,7 +8,7 @@ using Object = UnityEngine.Object;
 
 namespace RenvoVik.Tests
 {
-  // Jobs 5-12: player control, weapons, weapon select, damage and death, waves, enemies, hazards, powerups.
+  // Play: player control, weapons, weapon select, damage and death, waves, enemies, hazards, powerups.
   public class PlayTests : GameTest
   {
     internal static float Signed(float angle) { return angle > 180 ? angle - 360 : angle; }
