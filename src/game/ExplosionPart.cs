@@ -24,7 +24,7 @@ namespace dorroVia.renvoVik.game
       transform.localPosition = _positionStart;
       transform.localRotation = _rotationStart;
       GetComponent<Rigidbody2D>().velocity = Vector2.zero;
-      GetComponent<Rigidbody2D>().AddForce(Quaternion.Euler(0.0f, 0.0f, Random.Range(0.0f, 360.0f)) * (Vector3)new Vector2(1, 0) * Random.Range(velocityRange.x, velocityRange.y), ForceMode2D.Impulse);
+      GetComponent<Rigidbody2D>().AddForce(Quaternion.Euler(0.0f, 0.0f, Random.Range(0.0f, 360.0f)) * new Vector2(1, 0) * Random.Range(velocityRange.x, velocityRange.y), ForceMode2D.Impulse);
       _lifeLeft = Random.Range(lifetime.x, lifetime.y);
       gameObject.SetActive(true);
     }

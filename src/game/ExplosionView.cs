@@ -30,7 +30,7 @@ namespace dorroVia.renvoVik.game
       {
         GameObject go = PathologicalGames.PoolManager.Pools["Explosions"].Spawn(fragment, transform.position, transform.rotation);
         Rigidbody2D body = go.GetComponent<Rigidbody2D>();
-        body.AddForce(Quaternion.Euler(0.0f, 0.0f, Random.Range(0.0f, 360.0f)) * (Vector3)new Vector2(1, 0) * Random.Range(velocityRange.x, velocityRange.y), ForceMode2D.Impulse);
+        body.AddForce(Quaternion.Euler(0.0f, 0.0f, Random.Range(0.0f, 360.0f)) * new Vector2(1, 0) * Random.Range(velocityRange.x, velocityRange.y), ForceMode2D.Impulse);
       }
 
       // Shake
